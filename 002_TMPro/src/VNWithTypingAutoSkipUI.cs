@@ -276,7 +276,8 @@ public class VNWithTypingAutoSkipUI : MonoBehaviour
 
         UpdateFastButtonVisual();
 
-        // Turning fast mode on mid-line shows the full line and advances at once.
+        // Turning fast mode on mid-line shows the full line and advances at once, except on the
+        // demo stop line, where the notice still waits for a click.
         if (fastMode && isTyping)
         {
             if (typingCoroutine != null)
@@ -285,7 +286,8 @@ public class VNWithTypingAutoSkipUI : MonoBehaviour
             var l = lines[currentIndex];
             bodyText.text = l.text;
             isTyping = false;
-            NextLine();
+            if (!demoFinished)
+                NextLine();
         }
     }
 
