@@ -31,7 +31,7 @@ public static class Scenes {
 
     public static GameObject Find(string name) => Player.Objects.FirstOrDefault(o => o.name == name);
 
-    public static T Asset<T>(string name) where T : Object, new() {
+    static T Asset<T>(string name) where T : Object, new() {
         if (!assets.TryGetValue(name, out var asset)) assets[name] = asset = new T { name = name };
         return (T)asset;
     }

@@ -162,7 +162,6 @@ namespace UnityEngine {
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a * (1f - Mathf.Clamp01(t)) + b * Mathf.Clamp01(t);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public override string ToString() => $"({x:0.##}, {y:0.##})";
     }
 
     public struct Vector3 {
