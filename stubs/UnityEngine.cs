@@ -20,6 +20,7 @@ namespace UnityEngine {
             if (obj is GameObject go) {
                 go.destroyed = true;
                 Player.objects.Remove(go);
+                go.transform.parent?.children.Remove(go.transform);
                 foreach (var child in go.transform.children.ToArray()) Destroy(child.gameObject);
                 foreach (var c in go.components) c.destroyed = true;
             } else if (obj is Component c) {
