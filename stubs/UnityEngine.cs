@@ -114,7 +114,7 @@ namespace UnityEngine {
         internal readonly List<Transform> children = new List<Transform>();
         public Transform parent { get; private set; }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Vector3 localEulerAngles { get; set; }
+        Vector3 eulerAngles;
 
         public void SetParent(Transform p, bool worldPositionStays) {
             parent?.children.Remove(this);
@@ -123,7 +123,7 @@ namespace UnityEngine {
             if (gameObject.activeInHierarchy) Player.Wake(gameObject);
         }
 
-        public void Rotate(Vector3 euler) { localEulerAngles += euler; }
+        public void Rotate(Vector3 euler) { eulerAngles += euler; }
     }
 
     public class RectTransform : Transform {
