@@ -283,8 +283,7 @@ public class VNWithTypingAutoSkipUI : MonoBehaviour
             if (typingCoroutine != null)
                 StopCoroutine(typingCoroutine);
 
-            var l = lines[currentIndex];
-            bodyText.text = l.text;
+            bodyText.text = lines[currentIndex].text;
             isTyping = false;
             if (!demoFinished)
                 NextLine();
